@@ -1,0 +1,130 @@
+using System;
+using System.Security.Cryptography;
+using System.IO;
+using System.Text;
+
+namespace NTierEncryptor
+{
+    public class Encryptor
+    {
+        public static string Encrypt(string stringToEncrypt)
+        {
+            byte[] btInitVector = new byte[16];
+            byte[] btPBKDF2Salt = new byte[8];
+            byte[] MD5Hash = new byte[32];
+            byte[] btClear;
+
+            string sReturn = "";
+
+            // declare an instance of UTF encoding
+            UTF8Encoding myUtf8Encoding = new UTF8Encoding();
+
+            // encode the string to encrypt
+            btClear = myUtf8Encoding.GetBytes(stringToEncrypt);
+
+            // get some mumbo jumbo initialization vector data
+            RandomNumberGenerator myRnd = RandomNumberGenerator.Create();
+            myRnd.GetBytes(btInitVector);
+            // get some mumbo jumbo PBKDF2Salt vector data
+            myRnd.GetBytes(btPBKDF2Salt);
+            // get some mumbo jumbo MD5Hash vector data
+            myRnd.GetBytes(MD5Hash);
+
+            // create an instance of triple DES
+            TripleDESCryptoServiceProvider myTripleDES = new TripleDESCryptoServiceProvider();
+            ICryptoTransform myICryptoTransform = myTripleDES.CreateEncryptor(btInitVector, btPBKDF2Salt);
+
+            // create memory streams that will hold crypted data
+            MemoryStream myMemoryStream = new MemoryStream();
+            CryptoStream myCryptoStream = new CryptoStream(myMemoryStream,
+            myICryptoTransform, CryptoStreamMode.Write);
+
+            // encrypt the data by writing them to memory
+            myCryptoStream.Write(btClear, 0, btClear.Length);
+            myCryptoStream.FlushFinalBlock();
+
+
+            byte[] btCrypt;
+            if (myMemoryStream.Length == 0)
+            {
+                sReturn = "";
+            }
+            else
+            {
+                btCrypt = new byte[(int)myMemoryStream.Length];
+                myMemoryStream.Position = 0;
+                myMemoryStream.Read(btCrypt, 0, (int)myMemoryStream.Length);
+
+                int EncryptData = btCrypt.Length;
+
+                byte[] FinalEncryptedData = new byte[EncryptData + 56];
+
+                Array.Copy(btCrypt, 0, FinalEncryptedData, 0, EncryptData);
+                Array.Copy(btInitVector, 0, FinalEncryptedData, EncryptData, 16);
+                Array.Copy(btPBKDF2Salt, 0, FinalEncryptedData, EncryptData + 16, 8);
+                Array.Copy(MD5Hash, 0, FinalEncryptedData, EncryptData + 24, 32);
+
+                // show encrypted data in base 64 format
+                sReturn = Convert.ToBase64String(FinalEncryptedData);
+            }
+
+            return sReturn;
+        }
+
+        public static string Decrypt(string stringToDecrypt)
+        {
+            byte[] btcheckInitVector = new byte[16];
+            byte[] btcheckPBKDF2Salt = new byte[8];
+            byte[] btData = Convert.FromBase64String(stringToDecrypt);
+            byte[] btClear;
+
+            string sReturn = "";
+
+            Array.Copy(btData, btData.Length - 56, btcheckInitVector, 0, 16);
+            Array.Copy(btData, btData.Length - 40, btcheckPBKDF2Salt, 0, 8);
+
+            TripleDESCryptoServiceProvider mycheckTripleDES = new TripleDESCryptoServiceProvider();
+            ICryptoTransform myCheckICryptoTransform = mycheckTripleDES.CreateDecryptor(btcheckInitVector, btcheckPBKDF2Salt);
+
+            byte[] processedData = new byte[btData.Length - 56];
+            Array.Copy(btData, 0, processedData, 0, (btData.Length - 56));
+
+            MemoryStream myMemStream = new MemoryStream();
+            CryptoStream myCryptStream = new CryptoStream(myMemStream, myCheckICryptoTransform, CryptoStreamMode.Write);
+
+            myCryptStream.Write(processedData, 0, processedData.Length);
+            myCryptStream.FlushFinalBlock();
+
+            if (myMemStream.Length == 0)
+            {
+                sReturn = "";
+            }
+            else
+            {
+                btClear = new byte[myMemStream.Length];
+                myMemStream.Position = 0;
+                myMemStream.Read(btClear, 0, (int)myMemStream.Length);
+
+                sReturn = System.Text.Encoding.UTF8.GetString(btClear);
+
+            }
+            return sReturn;
+        }
+
+        public static string HashPassword(string sUserPassword, bool eCaseSensitive)
+        {
+            SHA1Managed SHACrypt = new SHA1Managed();
+            ASCIIEncoding ObjASCIIEncode = new ASCIIEncoding();
+            string sPassword = sUserPassword;
+            if (eCaseSensitive)
+                sPassword = sPassword.ToUpper();
+            byte[] btHashPassword = ObjASCIIEncode.GetBytes(sPassword);
+            MemoryStream ObjMemoryStream = new MemoryStream();
+            ObjMemoryStream.Read(btHashPassword, 0, btHashPassword.Length);
+            SHACrypt.Initialize();
+            SHACrypt.ComputeHash(btHashPassword);
+            string sHashPassword = ObjASCIIEncode.GetString(SHACrypt.Hash);
+            return sHashPassword;
+        }
+    }
+}
