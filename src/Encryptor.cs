@@ -116,7 +116,7 @@ namespace NTierEncryptor
             SHA1Managed SHACrypt = new SHA1Managed();
             ASCIIEncoding ObjASCIIEncode = new ASCIIEncoding();
             string sPassword = sUserPassword;
-            if (eCaseSensitive)
+            if (!eCaseSensitive)
                 sPassword = sPassword.ToUpper();
             byte[] btHashPassword = ObjASCIIEncode.GetBytes(sPassword);
             MemoryStream ObjMemoryStream = new MemoryStream();

@@ -29,4 +29,11 @@ public class EncryptorTests
         Assert.Equal(Encryptor.HashPassword("Secret", true), Encryptor.HashPassword("Secret", true));
         Assert.NotEqual(Encryptor.HashPassword("Secret", true), Encryptor.HashPassword("Other", true));
     }
+
+    [Fact]
+    public void CaseFlagKeepsOrIgnoresCase()
+    {
+        Assert.NotEqual(Encryptor.HashPassword("Secret", true), Encryptor.HashPassword("SECRET", true));
+        Assert.Equal(Encryptor.HashPassword("Secret", false), Encryptor.HashPassword("SECRET", false));
+    }
 }
