@@ -31,12 +31,12 @@ namespace NTierEncryptor
             myRnd.GetBytes(MD5Hash);
 
             // create an instance of triple DES
-            TripleDESCryptoServiceProvider myTripleDES = new TripleDESCryptoServiceProvider();
-            ICryptoTransform myICryptoTransform = myTripleDES.CreateEncryptor(btInitVector, btPBKDF2Salt);
+            using TripleDESCryptoServiceProvider myTripleDES = new TripleDESCryptoServiceProvider();
+            using ICryptoTransform myICryptoTransform = myTripleDES.CreateEncryptor(btInitVector, btPBKDF2Salt);
 
             // create memory streams that will hold crypted data
             MemoryStream myMemoryStream = new MemoryStream();
-            CryptoStream myCryptoStream = new CryptoStream(myMemoryStream,
+            using CryptoStream myCryptoStream = new CryptoStream(myMemoryStream,
             myICryptoTransform, CryptoStreamMode.Write);
 
             // encrypt the data by writing them to memory
@@ -83,14 +83,14 @@ namespace NTierEncryptor
             Array.Copy(btData, btData.Length - 56, btcheckInitVector, 0, 16);
             Array.Copy(btData, btData.Length - 40, btcheckPBKDF2Salt, 0, 8);
 
-            TripleDESCryptoServiceProvider mycheckTripleDES = new TripleDESCryptoServiceProvider();
-            ICryptoTransform myCheckICryptoTransform = mycheckTripleDES.CreateDecryptor(btcheckInitVector, btcheckPBKDF2Salt);
+            using TripleDESCryptoServiceProvider mycheckTripleDES = new TripleDESCryptoServiceProvider();
+            using ICryptoTransform myCheckICryptoTransform = mycheckTripleDES.CreateDecryptor(btcheckInitVector, btcheckPBKDF2Salt);
 
             byte[] processedData = new byte[btData.Length - 56];
             Array.Copy(btData, 0, processedData, 0, (btData.Length - 56));
 
             MemoryStream myMemStream = new MemoryStream();
-            CryptoStream myCryptStream = new CryptoStream(myMemStream, myCheckICryptoTransform, CryptoStreamMode.Write);
+            using CryptoStream myCryptStream = new CryptoStream(myMemStream, myCheckICryptoTransform, CryptoStreamMode.Write);
 
             myCryptStream.Write(processedData, 0, processedData.Length);
             myCryptStream.FlushFinalBlock();
