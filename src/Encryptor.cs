@@ -9,9 +9,9 @@ namespace NTierEncryptor
     {
         public static string Encrypt(string stringToEncrypt)
         {
-            byte[] btInitVector = new byte[16];
-            byte[] btPBKDF2Salt = new byte[8];
-            byte[] MD5Hash = new byte[32];
+            byte[] btKey = new byte[16];
+            byte[] btInitVector = new byte[8];
+            byte[] btFiller = new byte[32];
             byte[] btClear;
 
             string sReturn = "";
@@ -22,17 +22,17 @@ namespace NTierEncryptor
             // encode the string to encrypt
             btClear = myUtf8Encoding.GetBytes(stringToEncrypt);
 
-            // get some mumbo jumbo initialization vector data
+            // get some mumbo jumbo key data
             RandomNumberGenerator myRnd = RandomNumberGenerator.Create();
+            myRnd.GetBytes(btKey);
+            // get some mumbo jumbo initialization vector data
             myRnd.GetBytes(btInitVector);
-            // get some mumbo jumbo PBKDF2Salt vector data
-            myRnd.GetBytes(btPBKDF2Salt);
-            // get some mumbo jumbo MD5Hash vector data
-            myRnd.GetBytes(MD5Hash);
+            // get some mumbo jumbo filler data
+            myRnd.GetBytes(btFiller);
 
             // create an instance of triple DES
             using TripleDESCryptoServiceProvider myTripleDES = new TripleDESCryptoServiceProvider();
-            using ICryptoTransform myICryptoTransform = myTripleDES.CreateEncryptor(btInitVector, btPBKDF2Salt);
+            using ICryptoTransform myICryptoTransform = myTripleDES.CreateEncryptor(btKey, btInitVector);
 
             // create memory streams that will hold crypted data
             MemoryStream myMemoryStream = new MemoryStream();
@@ -60,9 +60,9 @@ namespace NTierEncryptor
                 byte[] FinalEncryptedData = new byte[EncryptData + 56];
 
                 Array.Copy(btCrypt, 0, FinalEncryptedData, 0, EncryptData);
-                Array.Copy(btInitVector, 0, FinalEncryptedData, EncryptData, 16);
-                Array.Copy(btPBKDF2Salt, 0, FinalEncryptedData, EncryptData + 16, 8);
-                Array.Copy(MD5Hash, 0, FinalEncryptedData, EncryptData + 24, 32);
+                Array.Copy(btKey, 0, FinalEncryptedData, EncryptData, 16);
+                Array.Copy(btInitVector, 0, FinalEncryptedData, EncryptData + 16, 8);
+                Array.Copy(btFiller, 0, FinalEncryptedData, EncryptData + 24, 32);
 
                 // show encrypted data in base 64 format
                 sReturn = Convert.ToBase64String(FinalEncryptedData);
@@ -73,18 +73,18 @@ namespace NTierEncryptor
 
         public static string Decrypt(string stringToDecrypt)
         {
-            byte[] btcheckInitVector = new byte[16];
-            byte[] btcheckPBKDF2Salt = new byte[8];
+            byte[] btKey = new byte[16];
+            byte[] btInitVector = new byte[8];
             byte[] btData = Convert.FromBase64String(stringToDecrypt);
             byte[] btClear;
 
             string sReturn = "";
 
-            Array.Copy(btData, btData.Length - 56, btcheckInitVector, 0, 16);
-            Array.Copy(btData, btData.Length - 40, btcheckPBKDF2Salt, 0, 8);
+            Array.Copy(btData, btData.Length - 56, btKey, 0, 16);
+            Array.Copy(btData, btData.Length - 40, btInitVector, 0, 8);
 
             using TripleDESCryptoServiceProvider mycheckTripleDES = new TripleDESCryptoServiceProvider();
-            using ICryptoTransform myCheckICryptoTransform = mycheckTripleDES.CreateDecryptor(btcheckInitVector, btcheckPBKDF2Salt);
+            using ICryptoTransform myCheckICryptoTransform = mycheckTripleDES.CreateDecryptor(btKey, btInitVector);
 
             byte[] processedData = new byte[btData.Length - 56];
             Array.Copy(btData, 0, processedData, 0, (btData.Length - 56));
