@@ -55,14 +55,14 @@ namespace NTierEncryptor
                 myMemoryStream.Position = 0;
                 myMemoryStream.Read(btCrypt, 0, (int)myMemoryStream.Length);
 
-                int EncryptData = btCrypt.Length;
+                int iCryptLength = btCrypt.Length;
 
-                byte[] FinalEncryptedData = new byte[EncryptData + 56];
+                byte[] FinalEncryptedData = new byte[iCryptLength + 56];
 
-                Array.Copy(btCrypt, 0, FinalEncryptedData, 0, EncryptData);
-                Array.Copy(btKey, 0, FinalEncryptedData, EncryptData, 16);
-                Array.Copy(btInitVector, 0, FinalEncryptedData, EncryptData + 16, 8);
-                Array.Copy(btFiller, 0, FinalEncryptedData, EncryptData + 24, 32);
+                Array.Copy(btCrypt, 0, FinalEncryptedData, 0, iCryptLength);
+                Array.Copy(btKey, 0, FinalEncryptedData, iCryptLength, 16);
+                Array.Copy(btInitVector, 0, FinalEncryptedData, iCryptLength + 16, 8);
+                Array.Copy(btFiller, 0, FinalEncryptedData, iCryptLength + 24, 32);
 
                 // show encrypted data in base 64 format
                 sReturn = Convert.ToBase64String(FinalEncryptedData);
