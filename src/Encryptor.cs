@@ -51,7 +51,7 @@ namespace NTierEncryptor
             }
             else
             {
-                btCrypt = new byte[(int)myMemoryStream.Length];
+                btCrypt = new byte[myMemoryStream.Length];
                 myMemoryStream.Position = 0;
                 myMemoryStream.Read(btCrypt, 0, (int)myMemoryStream.Length);
 
@@ -123,8 +123,7 @@ namespace NTierEncryptor
             ObjMemoryStream.Read(btHashPassword, 0, btHashPassword.Length);
             SHACrypt.Initialize();
             SHACrypt.ComputeHash(btHashPassword);
-            string sHashPassword = ObjASCIIEncode.GetString(SHACrypt.Hash);
-            return sHashPassword;
+            return ObjASCIIEncode.GetString(SHACrypt.Hash);
         }
     }
 }
